@@ -412,6 +412,7 @@ namespace RangeBar {
         private int priv_DisplayEnd;
         private int priv_DisplayHeight;
         private double priv_scale;
+        private double priv_ParentStart;
 
 
 
@@ -462,6 +463,7 @@ namespace RangeBar {
             // and the designer width of 528 it is 5.28. When ParentEnd equals ParentStart, this
             // double division gives infinity or NaN instead of throwing.
             priv_scale = DisplayWidth / (ParentEnd - ParentStart);
+            priv_ParentStart = ParentStart;
             // The value is truncated toward zero, not rounded. A range from 20 to 30 on a span of
             // 0 to 100 at width 528 starts at pixel 105 (105.6 truncated) and ends at pixel 158
             // (158.4 truncated).
@@ -482,10 +484,10 @@ namespace RangeBar {
             // Overlapping ranges, or ranges that share a boundary pixel, can both match the same
             // click.
             if (TestValue >= priv_DisplayStart && TestValue <= priv_DisplayEnd) {
-                // The click pixel is turned back into a value with the scale from the last
-                // UpdateRectangle call, so that call must come first. With the span starting at 0
-                // and a scale of 5.28, pixel 132 gives 25.
-                HitValue = TestValue / priv_scale;
+                // The click pixel is turned back into a value with the span start and scale from
+                // the last UpdateRectangle call, so that call must come first. With the span
+                // starting at 0 and a scale of 5.28, pixel 132 gives 25.
+                HitValue = priv_ParentStart + TestValue / priv_scale;
                 return true;
             } else {
                 return false;

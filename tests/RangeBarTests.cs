@@ -143,5 +143,19 @@ namespace RangeBar.Tests {
             Assert.Equal(new[] { 20.0, 30, 25, 40 }, new[] { bar.Hits[0].RangeStart, bar.Hits[0].RangeEnd, bar.Hits[1].RangeStart, bar.Hits[1].RangeEnd });
             Assert.All(bar.Hits, h => Assert.InRange(h.HitValue, 27 - pixel, 27 + pixel));
         }
+
+        [Fact]
+        public void ClickValueCountsFromMinimum() {
+            ClickableBar bar = new ClickableBar();
+            bar.Maximum = 150;
+            bar.Minimum = 50;
+            bar.AddRange(60, 80);
+            double pixel = 100.0 / bar.Width;
+
+            bar.ClickAt(0.2);
+            RangeHitEventArgs hit = Assert.Single(bar.Hits);
+            Assert.Equal(new[] { 60.0, 80 }, new[] { hit.RangeStart, hit.RangeEnd });
+            Assert.InRange(hit.HitValue, 70 - pixel, 70 + pixel);
+        }
     }
 }
