@@ -234,7 +234,9 @@ namespace RangeBar {
             System.Drawing.Brush Brush2;
             foreach (Rectangle r in this.priv_MyRectangles) {
                 // Each range gets its own gradient brush sized to its rectangle. The gradient
-                // therefore spans the range, not the whole control.
+                // therefore spans the range, not the whole control. The brush refuses a rectangle
+                // with no width, so such a range is left unpainted.
+                if (r.Width == 0) { continue; }
                 Brush2 = new System.Drawing.Drawing2D.LinearGradientBrush(r, this.priv_RangeColor1, this.priv_RangeColor2, this.priv_RangeGradientAngle);
                 e.Graphics.FillRectangle(Brush2, r);
             }

@@ -157,5 +157,13 @@ namespace RangeBar.Tests {
             Assert.Equal(new[] { 60.0, 80 }, new[] { hit.RangeStart, hit.RangeEnd });
             Assert.InRange(hit.HitValue, 70 - pixel, 70 + pixel);
         }
+
+        [Fact]
+        public void ZeroWidthRangeLeavesTheRestPainted() {
+            RangeBar bar = new RangeBar();
+            bar.AddRange(20, 30);
+            bar.AddRange(90, 90);
+            AssertRanges(bar, 0.27);
+        }
     }
 }
