@@ -76,6 +76,7 @@ namespace RangeBar {
                 R.UpdateRectangle(this.priv_MyRange.Start, this.priv_MyRange.End, this.Width, this.Height);
                 this.priv_ListOfRangeObjects.Add(R);
                 R = null;
+                UpdateRectangles();
             }
         }
         #endregion
@@ -116,7 +117,7 @@ namespace RangeBar {
         /// <summary>
         /// Sets the Minimum Range.
         /// </summary>
-        [System.ComponentModel.Category("Range"), System.ComponentModel.Description("Sets the Maximum Range.")]
+        [System.ComponentModel.Category("Range"), System.ComponentModel.Description("Sets the Minimum Range.")]
         public double Minimum {
             get { return this.priv_MyRange.Start; }
             set {

@@ -165,5 +165,19 @@ namespace RangeBar.Tests {
             bar.AddRange(90, 90);
             AssertRanges(bar, 0.27);
         }
+
+        [Fact]
+        public void DesignerShowsTheTwoSampleRanges() {
+            LicenseContext previous = LicenseManager.CurrentContext;
+            RangeBar bar;
+            try {
+                LicenseManager.CurrentContext = new System.ComponentModel.Design.DesigntimeLicenseContext();
+                bar = new RangeBar();
+            } finally {
+                LicenseManager.CurrentContext = previous;
+            }
+            AssertRanges(bar, 0.27, 0.57, 0.67);
+            AssertRanges(new RangeBar());
+        }
     }
 }
