@@ -231,6 +231,7 @@ namespace RangeBar {
             // painted over it afterwards, so this order decides what shows on top.
             Brush = new System.Drawing.Drawing2D.LinearGradientBrush(this.ClientRectangle, this.priv_BackColor1, this.priv_BackColor2, this.priv_BackGradientAngle);
             e.Graphics.FillRectangle(Brush, this.ClientRectangle);
+            Brush.Dispose();
 
             System.Drawing.Brush Brush2;
             foreach (Rectangle r in this.priv_MyRectangles) {
@@ -240,6 +241,7 @@ namespace RangeBar {
                 if (r.Width == 0) { continue; }
                 Brush2 = new System.Drawing.Drawing2D.LinearGradientBrush(r, this.priv_RangeColor1, this.priv_RangeColor2, this.priv_RangeGradientAngle);
                 e.Graphics.FillRectangle(Brush2, r);
+                Brush2.Dispose();
             }
         }
         #endregion
