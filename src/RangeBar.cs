@@ -256,8 +256,9 @@ namespace RangeBar {
 
             double HitValue = 0;
             // Every range that contains the click raises its own RangeHit, in list order. A click
-            // where ranges overlap therefore raises the event more than once.
-            foreach (RangeObject r in this.priv_ListOfRangeObjects) {
+            // where ranges overlap therefore raises the event more than once. The loop runs over a
+            // copy, so a handler may add or remove ranges.
+            foreach (RangeObject r in this.priv_ListOfRangeObjects.ToArray()) {
                 if (r.IsInRange(e.X, out HitValue)) {
                     RangeHitEventArgs ee = new RangeHitEventArgs(HitValue, r.Start, r.End);
                     if (this.RangeHit != null) {

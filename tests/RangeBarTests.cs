@@ -142,6 +142,12 @@ namespace RangeBar.Tests {
             Assert.Equal(2, bar.Hits.Count);
             Assert.Equal(new[] { 20.0, 30, 25, 40 }, new[] { bar.Hits[0].RangeStart, bar.Hits[0].RangeEnd, bar.Hits[1].RangeStart, bar.Hits[1].RangeEnd });
             Assert.All(bar.Hits, h => Assert.InRange(h.HitValue, 27 - pixel, 27 + pixel));
+
+            // A handler that takes the hit range off leaves the click going on to the next range.
+            bar.RangeHit += (sender, e) => bar.RemoveRange(e.RangeStart, e.RangeEnd);
+            bar.ClickAt(0.27);
+            bar.ClickAt(0.27);
+            Assert.Equal(4, bar.Hits.Count);
         }
 
         [Fact]
